@@ -82,6 +82,8 @@ namespace BarcodeLib.Barcode.WinForms
         /// </summary>
         public LinearWinForm() : base()
         {
+            this.InitializeComponent();
+
             this.mType = Linear.DefaultType;
             this.mData = Linear.DefaultData;
 
@@ -200,6 +202,7 @@ namespace BarcodeLib.Barcode.WinForms
             mLinear.ProcessTilde = this.mProcessTilde;
 
             mLinear.ImageFormat = this.mImageFormat;
+            mLinear.IsThrowException = this.mIsThrowException;
         }
 
         /// <summary>
@@ -718,6 +721,7 @@ namespace BarcodeLib.Barcode.WinForms
             mPDF417.ModuleColor = this.mModuleColor;
 
             mPDF417.ImageFormat = this.mImageFormat;
+            mPDF417.IsThrowException = this.mIsThrowException;
         }
 
         /// <summary>
