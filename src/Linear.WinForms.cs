@@ -457,6 +457,13 @@ namespace BarcodeLib.Barcode.WinForms
             get { return this.mTextFontColor; }
             set { this.mTextFontColor = value; }
         }
+
+        [Category("Barcode Text"), Description("Whether to display the checksum character in the barcode text")]
+        public bool ShowCheckSumChar
+        {
+            get { return this.mShowCheckSumChar; }
+            set { this.mShowCheckSumChar = value; }
+        }
         #endregion
 
 

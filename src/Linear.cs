@@ -71,6 +71,30 @@ namespace BarcodeLib.Barcode.WinForms
             "111242121142121241114212124112124211411212421112421211212141214121412121111143111341131141114113" +
             "114311411113411311113141114131311141411131211412211214211232";
         private const string Code128Stop = "2331112";
+
+        // Code 39 and Codabar: a 1 bit is a wide element, the first element in the highest bit.
+        private const string Code39Chars = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%*";
+        private static readonly int[] Code39Wide = {
+            0x034, 0x121, 0x061, 0x160, 0x031, 0x130, 0x070, 0x025, 0x124, 0x064, 0x109, 0x049, 0x148, 0x019, 0x118,
+            0x058, 0x00D, 0x10C, 0x04C, 0x01C, 0x103, 0x043, 0x142, 0x013, 0x112, 0x052, 0x007, 0x106, 0x046, 0x016,
+            0x181, 0x0C1, 0x1C0, 0x091, 0x190, 0x0D0, 0x085, 0x184, 0x0C4, 0x0A8, 0x0A2, 0x08A, 0x02A, 0x094 };
+        private const string CodabarChars = "0123456789-$:/.+ABCD";
+        private static readonly int[] CodabarWide = {
+            0x003, 0x006, 0x009, 0x060, 0x012, 0x042, 0x021, 0x024, 0x030, 0x048,
+            0x00C, 0x018, 0x045, 0x051, 0x054, 0x015, 0x01A, 0x029, 0x00B, 0x00E };
+
+        // Interleaved 2 of 5: five elements a digit.
+        private const string Interleaved25Widths = "nnwwnwnnnwnwnnwwwnnnnnwnwwnwnnnwwnnnnnwwwnnwnnwnwn";
+
+        // UPC/EAN: the L code of each digit, space first; R is the same bar first, G is L reversed.
+        private const string EanWidths = "3211222121221411113212311114131212133112";
+        // A 1 bit is a G digit. EAN-13 by its first digit; UPC-E number system 0 by the check
+        // digit, whose inverse is number system 1 and whose low five bits are EAN-5's parity.
+        private static readonly int[] EanParity = { 0x00, 0x0B, 0x0D, 0x0E, 0x13, 0x19, 0x1C, 0x15, 0x16, 0x1A };
+        private static readonly int[] UpcEParity = { 0x38, 0x34, 0x32, 0x31, 0x2C, 0x26, 0x23, 0x2A, 0x29, 0x25 };
+
+        // Postnet's five bars a digit, 1 for tall; Planet swaps tall and short.
+        private const string PostnetTall = "11000000110010100110010010101001100100011001010100";
         #endregion
 
         #region Private Variables
@@ -78,6 +102,7 @@ namespace BarcodeLib.Barcode.WinForms
         private float mPosition;   // where the next element starts, in pixels
         private float mTop;        // top of the bars, below a bearer bar
         private float mBarsHeight;
+        private float mTextTop;
         private string mText;      // human-readable text, null when none is drawn
         #endregion
 
@@ -95,8 +120,10 @@ namespace BarcodeLib.Barcode.WinForms
 
             this.mX = this.toPixel(this.BarWidth);
             this.mBarsHeight = this.toPixel(this.BarHeight);
-            this.mTop = 0;
-            this.mPosition = 0;
+            float bearer = this.BearerBars == BearerBar.None ? 0 : this.toPixel(this.BearerBarWidth);
+            this.mTop = bearer;
+            // A frame stands a quiet zone of 10 modules off the bars, so that they stay readable.
+            this.mPosition = this.BearerBars == BearerBar.Frame ? bearer + 10 * this.mX : 0;
 
             string text;
             switch (this.Type)
@@ -104,15 +131,52 @@ namespace BarcodeLib.Barcode.WinForms
                 case BarcodeType.Code128:
                     text = this.code128(this.ProcessTilde ? this.processTilde(data) : data);
                     break;
+                case BarcodeType.Code39:
+                    text = this.code39(data);
+                    break;
+                case BarcodeType.Codabar:
+                    text = this.codabar(data);
+                    break;
+                case BarcodeType.Interleaved25:
+                    text = this.interleaved25(data, this.AddCheckSum, 0, 3, 1);
+                    break;
+                case BarcodeType.ITF14:
+                    text = this.interleaved25(data, true, 13, 3, 1);
+                    break;
+                case BarcodeType.Identcode:
+                    text = this.interleaved25(data, true, 11, 4, 9);
+                    break;
+                case BarcodeType.Leitcode:
+                    text = this.interleaved25(data, true, 13, 4, 9);
+                    break;
+                case BarcodeType.Postnet:
+                case BarcodeType.Planet:
+                    text = this.postnet(data, this.Type == BarcodeType.Planet);
+                    break;
                 default:
-                    throw new ArgumentException(this.Type + " is not supported");
+                    text = this.upcEan(data);
+                    break;
             }
 
-            float height = this.mTop + this.mBarsHeight;
+            if (this.BearerBars == BearerBar.Frame)
+            {
+                this.mPosition += 10 * this.mX;
+                this.mBars.Add(new RectangleF(0, 0, bearer, this.mBarsHeight + 2 * bearer));
+                this.mBars.Add(new RectangleF(this.mPosition, 0, bearer, this.mBarsHeight + 2 * bearer));
+                this.mPosition += bearer;
+            }
+            if (bearer > 0)
+            {
+                this.mBars.Add(new RectangleF(0, 0, this.mPosition, bearer));
+                this.mBars.Add(new RectangleF(0, bearer + this.mBarsHeight, this.mPosition, bearer));
+            }
+
+            float height = this.mBarsHeight + 2 * bearer;
             if (this.ShowText)
             {
                 this.mText = text;
-                height += this.toPixel(this.TextMargin) + this.TextFont.GetHeight(this.Resolution);
+                this.mTextTop = height + this.toPixel(this.TextMargin);
+                height = this.mTextTop + this.TextFont.GetHeight(this.Resolution);
             }
             this.mSymbolSize = new SizeF(this.mPosition, height);
         }
@@ -125,8 +189,7 @@ namespace BarcodeLib.Barcode.WinForms
             using (Brush brush = new SolidBrush(this.TextFontColor))
             using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center })
             {
-                float top = y + this.mTop + this.mBarsHeight + this.toPixel(this.TextMargin);
-                graphics.DrawString(this.mText, font, brush, x + this.mSymbolSize.Width / 2, top, format);
+                graphics.DrawString(this.mText, font, brush, x + this.mSymbolSize.Width / 2, y + this.mTextTop, format);
             }
         }
 
@@ -146,12 +209,200 @@ namespace BarcodeLib.Barcode.WinForms
             }
         }
 
+        /// <summary>
+        /// Refuses data with a character outside chars, or of another length than length when it is above 0.
+        /// </summary>
+        private void checkChars(string data, string chars, int length = 0)
+        {
+            foreach (char c in data)
+                if (chars.IndexOf(c) < 0)
+                    throw new ArgumentException(this.Type + " cannot encode '" + c + "'");
+            if (length > 0 && data.Length != length)
+                throw new ArgumentException(this.Type + " takes " + length + " digits, not " + data.Length);
+        }
+
+        /// <summary>
+        /// The mod-10 check digit of digits, weighted weight1, weight2, weight1, ... from the right.
+        /// </summary>
+        private static char checkDigit(string digits, int weight1, int weight2)
+        {
+            int sum = 0;
+            for (int i = 0; i < digits.Length; i++)
+                sum += (digits[digits.Length - 1 - i] - '0') * (i % 2 == 0 ? weight1 : weight2);
+            return (char)('0' + (10 - sum % 10) % 10);
+        }
+
+        private static int valueSum(string symbol, string chars)
+        {
+            int sum = 0;
+            foreach (char c in symbol)
+                sum += chars.IndexOf(c);
+            return sum;
+        }
+
+        #region Code 39 and Codabar
+        private string code39(string data)
+        {
+            this.checkChars(data, Code39Chars.Substring(0, 43));
+            string check = this.AddCheckSum ? Code39Chars[valueSum(data, Code39Chars) % 43].ToString() : "";
+            this.addCharacters("*" + data + check + "*", Code39Chars, Code39Wide, 9, this.N, this.InterGap);
+            string star = this.ShowStartStopChar ? "*" : "";
+            return star + data + (this.ShowCheckSumChar ? check : "") + star;
+        }
+
+        private string codabar(string data)
+        {
+            this.checkChars(data, CodabarChars.Substring(0, 16));
+            string start = CodabarChars[16 + (int)this.CodabarStartChar].ToString();
+            string stop = CodabarChars[16 + (int)this.CodabarStopChar].ToString();
+            string check = this.AddCheckSum ? CodabarChars[(16 - valueSum(start + data + stop, CodabarChars) % 16) % 16].ToString() : "";
+            this.addCharacters(start + data + check + stop, CodabarChars, CodabarWide, 7, 3, 1);
+            return data + (this.ShowCheckSumChar ? check : "");
+        }
+
+        /// <summary>
+        /// Draws each character of symbol by its wide bits among count elements, gap modules apart.
+        /// </summary>
+        private void addCharacters(string symbol, string chars, int[] wide, int count, float ratio, float gap)
+        {
+            for (int i = 0; i < symbol.Length; i++)
+            {
+                int bits = wide[chars.IndexOf(symbol[i])];
+                string pattern = "";
+                for (int bit = count - 1; bit >= 0; bit--)
+                    pattern += (bits >> bit & 1) == 1 ? 'w' : 'n';
+                if (i > 0)
+                    this.mPosition += gap * this.mX;
+                this.addElements(pattern, ratio);
+            }
+        }
+        #endregion
+
+        #region Interleaved 2 of 5
+        private string interleaved25(string data, bool addCheck, int length, int weight1, int weight2)
+        {
+            this.checkChars(data, "0123456789", length);
+            string check = addCheck ? checkDigit(data, weight1, weight2).ToString() : "";
+            string digits = data + check;
+            if (digits.Length % 2 == 1)
+                digits = "0" + digits;
+            this.addElements("nnnn", this.N);
+            for (int i = 0; i < digits.Length; i += 2)
+            {
+                // The first digit of a pair sets the bars, the second the spaces between them.
+                string pattern = "";
+                for (int k = 0; k < 5; k++)
+                    pattern += Interleaved25Widths[(digits[i] - '0') * 5 + k].ToString() + Interleaved25Widths[(digits[i + 1] - '0') * 5 + k];
+                this.addElements(pattern, this.N);
+            }
+            this.addElements("wnn", this.N);
+            return this.ShowCheckSumChar ? digits : digits.Substring(0, digits.Length - check.Length);
+        }
+        #endregion
+
+        #region UPC/EAN
+        private string upcEan(string data)
+        {
+            BarcodeType type = this.Type;
+            this.checkChars(data, "0123456789", type == BarcodeType.UPCA ? 11 : type == BarcodeType.EAN13 ? 12 : type == BarcodeType.EAN8 ? 7 : 6);
+            string text;
+            if (type == BarcodeType.UPCE)
+            {
+                if (this.UPCENumber != 0 && this.UPCENumber != 1)
+                    throw new ArgumentException("UPCENumber must be 0 or 1");
+                // The check digit is the one of the UPC-A that the last digit expands to.
+                char last = data[5];
+                string upca = this.UPCENumber + (last <= '2' ? data.Substring(0, 2) + last + "0000" + data.Substring(2, 3)
+                    : last == '3' ? data.Substring(0, 3) + "00000" + data.Substring(3, 2)
+                    : last == '4' ? data.Substring(0, 4) + "00000" + data[4]
+                    : data.Substring(0, 5) + "0000" + last);
+                char check = checkDigit(upca, 3, 1);
+                int parity = UpcEParity[check - '0'] ^ (this.UPCENumber == 0 ? 0 : 0x3F);
+                this.addElements("111", 1);
+                for (int i = 0; i < 6; i++)
+                    this.addEanDigit(data[i], (parity >> (5 - i) & 1) == 1, false);
+                this.addElements("111111", 1, false);
+                text = this.UPCENumber + data + (this.ShowCheckSumChar ? check.ToString() : "");
+            }
+            else
+            {
+                char check = checkDigit(data, 3, 1);
+                string digits = (type == BarcodeType.UPCA ? "0" : "") + data + check;
+                // EAN-13's first digit is drawn as the parity of the next six.
+                int first = digits.Length % 2;
+                int half = digits.Length / 2;
+                int parity = first == 1 ? EanParity[digits[0] - '0'] : 0;
+                this.addElements("111", 1);
+                for (int i = 0; i < half; i++)
+                    this.addEanDigit(digits[first + i], (parity >> (half - 1 - i) & 1) == 1, false);
+                this.addElements("11111", 1, false);
+                for (int i = 0; i < half; i++)
+                    this.addEanDigit(digits[first + half + i], false, true);
+                this.addElements("111", 1);
+                text = data + (this.ShowCheckSumChar ? check.ToString() : "");
+            }
+
+            string supplement = this.SData ?? "";
+            if (supplement.Length == 0)
+                return text;
+            if (supplement.Length != 2 && supplement.Length != 5)
+                throw new ArgumentException("SData must be 2 or 5 digits");
+            this.checkChars(supplement, "0123456789");
+            int supplementParity = supplement.Length == 2 ? int.Parse(supplement) % 4 : UpcEParity[(10 - (checkDigit(supplement, 3, 9) - '0')) % 10] & 0x1F;
+            this.mPosition += this.toPixel(this.SSeparation);
+            this.addElements("112", 1);
+            for (int i = 0; i < supplement.Length; i++)
+            {
+                if (i > 0)
+                    this.addElements("11", 1, false);
+                this.addEanDigit(supplement[i], (supplementParity >> (supplement.Length - 1 - i) & 1) == 1, false);
+            }
+            return text + " " + supplement;
+        }
+
+        /// <summary>
+        /// Adds a digit's L code, its G code when even, or its R code when right.
+        /// </summary>
+        private void addEanDigit(char digit, bool even, bool right)
+        {
+            char[] widths = EanWidths.Substring((digit - '0') * 4, 4).ToCharArray();
+            if (even)
+                Array.Reverse(widths);
+            this.addElements(new string(widths), 1, right);
+        }
+        #endregion
+
+        #region Postnet and Planet
+        private string postnet(string data, bool planet)
+        {
+            this.checkChars(data, "0123456789");
+            char check = checkDigit(data, 1, 1);
+            this.addPostnetBar(true);
+            foreach (char digit in data + check)
+                for (int k = 0; k < 5; k++)
+                    this.addPostnetBar((PostnetTall[(digit - '0') * 5 + k] == '1') != planet);
+            this.addPostnetBar(true);
+            this.mPosition -= this.mX;
+            return data + (this.ShowCheckSumChar ? check.ToString() : "");
+        }
+
+        /// <summary>
+        /// Adds a bar X wide and the space X wide after it; a short bar stands on the baseline.
+        /// </summary>
+        private void addPostnetBar(bool tall)
+        {
+            float height = tall ? this.mBarsHeight : this.mBarsHeight / this.BarHeightRatio;
+            this.mBars.Add(new RectangleF(this.mPosition, this.mTop + this.mBarsHeight - height, this.mX, height));
+            this.mPosition += 2 * this.mX;
+        }
+        #endregion
+
         #region Code 128
         private string code128(string data)
         {
             foreach (char c in data)
                 if (c > 127)
-                    throw new ArgumentException("Code 128 cannot encode '" + c + "'");
+                    throw new ArgumentException(this.Type + " cannot encode '" + c + "'");
 
             // cost[i, set]: fewest codewords for data from i on when set (A, B, C) is current;
             // choice[i, set]: the set that encodes the character at i then.

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using ZXing;
@@ -39,13 +40,19 @@ static class Read
         return bitmap.GetPixel(x, y).GetBrightness() < 0.5f;
     }
 
+    /// <summary>
+    /// Pixels near color: within 100 in each channel, so that text's smoothed edges count too.
+    /// </summary>
     public static int count(Bitmap bitmap, Color color)
     {
         int count = 0;
         for (int x = 0; x < bitmap.Width; x++)
             for (int y = 0; y < bitmap.Height; y++)
-                if (bitmap.GetPixel(x, y).ToArgb() == color.ToArgb())
+            {
+                Color pixel = bitmap.GetPixel(x, y);
+                if (Math.Abs(pixel.R - color.R) < 100 && Math.Abs(pixel.G - color.G) < 100 && Math.Abs(pixel.B - color.B) < 100)
                     count++;
+            }
         return count;
     }
 }
