@@ -194,8 +194,8 @@ namespace BarcodeLib.Barcode.WinForms
         }
 
         /// <summary>
-        /// Adds elements whose widths are given as digits in modules, or as n (narrow) and w (wide
-        /// modules); they alternate from a bar, or from a space when bar is false.
+        /// Adds elements whose widths are digits in modules, or n for one module and w for wide
+        /// modules; they alternate from a bar, or from a space when bar is false.
         /// </summary>
         private void addElements(string widths, float wide, bool bar = true)
         {
