@@ -42,18 +42,15 @@ public class SymbologyTests
     }
 
     [Theory]
-    [InlineData(BarcodeType.Interleaved25, "1234567", "01234567")]
-    [InlineData(BarcodeType.ITF14, "1540014128876", "15400141288763")]
-    [InlineData(BarcodeType.Identcode, "56310243031", "563102430313")]
-    [InlineData(BarcodeType.Leitcode, "1234567890123", "12345678901236")]
-    public void Interleaved25TypesAddTheirCheckDigit(BarcodeType type, string data, string decoded)
+    [InlineData(BarcodeType.Interleaved25, "1234567", false, "01234567")]
+    [InlineData(BarcodeType.Interleaved25, "123456", true, "01234565")]
+    [InlineData(BarcodeType.ITF14, "1540014128876", false, "15400141288763")]
+    [InlineData(BarcodeType.Identcode, "56310243031", false, "563102430313")]
+    [InlineData(BarcodeType.Leitcode, "1234567890123", false, "12345678901236")]
+    public void Interleaved25TypesAddTheirCheckDigit(BarcodeType type, string data, bool addCheckSum, string decoded)
     {
-        LinearWinForm linear = new LinearWinForm { Type = type, Data = data, N = 3 };
+        LinearWinForm linear = new LinearWinForm { Type = type, Data = data, AddCheckSum = addCheckSum, N = 3 };
         Assert.Equal(decoded, Read.text(linear.drawBarcode()));
-        linear.AddCheckSum = true;
-        linear.Data = "123456";
-        if (type == BarcodeType.Interleaved25)
-            Assert.Equal("01234565", Read.text(linear.drawBarcode()));
     }
 
     [Fact]
