@@ -429,22 +429,24 @@ namespace BarcodeLib.Barcode.WinForms
             for (int set = 1; set < 3; set++)
                 if (cost[0, set] < cost[0, current])
                     current = set;
-            int start = 103 + current;
-            int sum = start;
+            // Each codeword after the start counts in the mod-103 check by its position.
+            int sum = 103 + current;
             int count = 0;
-            this.addElements(Code128Widths.Substring(start * 6, 6), 1);
+            this.addElements(Code128Widths.Substring(sum * 6, 6), 1);
+            Action<int> codeword = value =>
+            {
+                sum += ++count * value;
+                this.addElements(Code128Widths.Substring(value * 6, 6), 1);
+            };
             for (int i = 0; i < n; i += code128Step(data, i, current))
             {
                 if (choice[i, current] != current)
                 {
                     current = choice[i, current];
                     // Code A is 101, Code B 100, Code C 99.
-                    sum += ++count * (101 - current);
-                    this.addElements(Code128Widths.Substring((101 - current) * 6, 6), 1);
+                    codeword(101 - current);
                 }
-                int value = current == 2 ? int.Parse(data.Substring(i, 2)) : data[i] < 32 ? data[i] + 64 : data[i] - 32;
-                sum += ++count * value;
-                this.addElements(Code128Widths.Substring(value * 6, 6), 1);
+                codeword(current == 2 ? int.Parse(data.Substring(i, 2)) : data[i] < 32 ? data[i] + 64 : data[i] - 32);
             }
             this.addElements(Code128Widths.Substring(sum % 103 * 6, 6), 1);
             this.addElements(Code128Stop, 1);
