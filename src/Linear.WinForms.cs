@@ -231,12 +231,6 @@ namespace BarcodeLib.Barcode.WinForms
             // Put back so the screen DPI does not stay in mLinear after painting.
             mLinear.Resolution = ori_Resolution;  //reload original resolution setting
 
-            if (graphics != null)
-            {
-                graphics.Dispose();
-                graphics = null;
-            }
-
             //dynamically resize control to fit barcode
             if ((int)this.Rotate == (int)RotateOrientation.NoRotation || this.Rotate == RotateOrientation.BottomFacingUp)
             {
@@ -752,12 +746,6 @@ namespace BarcodeLib.Barcode.WinForms
             mPDF417.drawBarcode(graphics);
             // Put back so the screen DPI does not remain in mPDF417.
             mPDF417.Resolution = ori_Resolution;  //reload original resolution setting
-
-            if (graphics != null)
-            {
-                graphics.Dispose();
-                graphics = null;
-            }
 
             //dynamically resize control to fit barcode
             if ((int)this.Rotate == (int)RotateOrientation.NoRotation || this.Rotate == RotateOrientation.BottomFacingUp)

@@ -28,6 +28,13 @@ public class ControlTests
                 Assert.Equal(bitmap.Size, pdf417.Size);
             Assert.Equal("Shown 128", Read.text(Read.screen(linear)));
             Assert.Equal("Shown PDF417", Read.text(Read.screen(pdf417)));
+            using (Bitmap canvas = new Bitmap(400, 400))
+            using (Graphics graphics = Graphics.FromImage(canvas))
+                foreach (dynamic control in new Control[] { linear, pdf417 })
+                {
+                    control.drawBarcode(graphics);
+                    graphics.FillRectangle(Brushes.White, 0, 0, 1, 1);
+                }
         }
     }
 
