@@ -232,7 +232,7 @@ namespace BarcodeLib.Barcode.WinForms
             mLinear.Resolution = ori_Resolution;  //reload original resolution setting
 
             //dynamically resize control to fit barcode
-            if ((int)this.Rotate == (int)RotateOrientation.NoRotation || this.Rotate == RotateOrientation.BottomFacingUp)
+            if (this.Rotate == RotateOrientation.NoRotation || this.Rotate == RotateOrientation.BottomFacingUp)
             {
                 this.Width = mLinear.getGeneratedImageWidthInPixel();
                 this.Height = mLinear.getGeneratedImageHeightInPixel();
@@ -748,7 +748,7 @@ namespace BarcodeLib.Barcode.WinForms
             mPDF417.Resolution = ori_Resolution;  //reload original resolution setting
 
             //dynamically resize control to fit barcode
-            if ((int)this.Rotate == (int)RotateOrientation.NoRotation || this.Rotate == RotateOrientation.BottomFacingUp)
+            if (this.Rotate == RotateOrientation.NoRotation || this.Rotate == RotateOrientation.BottomFacingUp)
             {
                 this.Width = mPDF417.getGeneratedImageWidthInPixel();
                 this.Height = mPDF417.getGeneratedImageHeightInPixel();
